@@ -1,0 +1,5 @@
+public class UpdateInfo
+{
+    public string Version { get; set; }
+    public string Url { get; set; }
+}
