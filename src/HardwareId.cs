@@ -21,6 +21,6 @@ public static class HardwareId
         byte[] hash = sha.ComputeHash(
             Encoding.UTF8.GetBytes(machineGuid));
 
-        return Convert.ToHexString(hash)[..16];
+        return BitConverter.ToString(hash).Replace("-", "").Substring(0, 16);
     }
 }

@@ -13,7 +13,7 @@ namespace SMSLiteLauncher
         public static string Encrypt(string plainText)
         {
             byte[] key =
-                SHA256.HashData(
+                SHA256.Create().ComputeHash(
                     Encoding.UTF8.GetBytes(SecretKey));
 
             using var aes = Aes.Create();
@@ -35,7 +35,7 @@ namespace SMSLiteLauncher
         public static string Decrypt(string cipherText)
         {
             byte[] key =
-                SHA256.HashData(
+                SHA256.Create().ComputeHash(
                     Encoding.UTF8.GetBytes(SecretKey));
 
             using var aes = Aes.Create();

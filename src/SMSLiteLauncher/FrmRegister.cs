@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Configuration;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Net.Http;
@@ -147,7 +148,8 @@ namespace SMSLiteLauncher
                 using var client = new HttpClient();
 
                 await client.PostAsJsonAsync(
-                    "https://license.example/license/register.php",
+                    ConfigurationManager.AppSettings["LicenseServer"]
+                        + "register.php",
                     new
                     {
                         company = info.Company,
@@ -337,6 +339,8 @@ namespace SMSLiteLauncher
             lblClose.TabIndex = 0;
             lblClose.Text = "✕";
             lblClose.Click += lblClose_Click_1;
+            lblClose.MouseEnter += lblClose_MouseEnter;
+            lblClose.MouseLeave += lblClose_MouseLeave;
 
             tableLayoutPanel1.ColumnCount = 3;
             tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 8.0229225F));
